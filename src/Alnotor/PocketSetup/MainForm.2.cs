@@ -15,11 +15,6 @@ using System.Xml;
 using System.Xml.Schema;
 
 using Alnotor.Warehouse;
-using Alnotor.Warehouse.Addins;
-using Alnotor.Warehouse.Portal;
-using Alnotor.Warehouse.Terminal;
-using Alnotor.Warehouse.Printing;
-using Configuration = Alnotor.Warehouse.Configuration;
 
 using Microsoft.Win32;
 using System.Devices;

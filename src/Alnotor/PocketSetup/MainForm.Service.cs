@@ -539,7 +539,7 @@ namespace Alnotor.PocketSetup
                 {
                     // Local sources may use environment variables; a relative result is resolved
                     // against the installer folder.
-                    from = Environment.ExpandEnvironmentVariables(from);
+                    from = System.Environment.ExpandEnvironmentVariables(from);
 
                     // локальный файл
                     if (!Path.IsPathRooted(from)) from = Path.Combine(Application.StartupPath, from);

@@ -2,17 +2,201 @@ namespace Alnotor.PocketSetup
 {
     using System;
     using System.Collections;
+    using System.Collections.Generic;
     using System.IO;
+    using System.Resources;
+    using System.Security.Principal;
     using System.Xml;
+    using System.Xml.Serialization;
     using System.Windows.Forms;
+    using Microsoft.Win32;
     using Special.Configuration;
+    using System.Devices;
+    using Alnotor.WarehouseClient.CSW;
         
     /// <summary>
     /// Форма setup-а
     /// </summary>
     public partial class MainForm : Form
     {    
+        #region Fields
+
+        private Alnotor.Warehouse.Environment currentEnvironment;
+        private ConfigurationFile config;
+        private List<ConfigurationFile.ConfigurationSettingsSection> differentSections = new List<ConfigurationFile.ConfigurationSettingsSection>();
+        private List<ConfigurationFile.ConfigurationSettingsSection> differentDeviceSections = new List<ConfigurationFile.ConfigurationSettingsSection>();
+        private DataStorage service;
+        private ResourceManager LocalizationResources = new ResourceManager("Alnotor.PocketSetup.LocalizationResources", typeof(MainForm).Assembly);
+        private int bytesInSec;
+        private bool wakeuphandling;
+        private bool commonShowServerPath;
+        private bool installResources;
+        private bool commonInstallResources;
+        private bool alternativeFramework;
+        private bool webServiceModified;
+        private bool terminalAvaible;
+        private string defaultPort = "";
+        private string folderBasedExchangeVal = "";
+        private string storageMemoryAllocationVal = "";
+        private string memoryWarnings = "";
+        private string screenMode = "";
+        private string connectionType = "";
+        private string checkAfterSave = "";
+        private string askAboutAutorun = "";
+        private string recommendedDocPath = "";
+
+        #endregion
+
+        public MainForm()
+        {
+            InitializeComponent();
+            versionBox.SelectedIndex = 0;
+            LoadCommonConfigXml();
+            LoadAppSettings("", false);
+
+            // Каждая папка в Configurations рядом с программой - конфигурация, затем сервер и выбор папки
+            string configurationsPath = Path.Combine(Application.StartupPath, "Configurations");
+            if (Directory.Exists(configurationsPath))
+            {
+                string[] dirs = Directory.GetDirectories(configurationsPath);
+                Array.Sort(dirs);
+                foreach (string dir in dirs)
+                    chooseConfigComboBox.Items.Add(new ConfigItem("", false, dir));
+            }
+            chooseConfigComboBox.Items.Add(new ConfigItem("Загрузить с сервера", true, Path.Combine(GetFilesPath(), "Server")));
+            chooseConfigComboBox.Items.Add("Выбрать папку...");
+
+            addinsButton.Visible = AddinsAvaible();
+            CheckSetupAvaibility();
+        }
+
         #region Private methods 
+
+        private void setupButton_Click(object sender, EventArgs e)
+        {
+            Setup();
+        }
+
+        private void exitButton_Click(object sender, EventArgs e)
+        {
+            Close();
+        }
+
+        /// <summary>
+        /// Путь к установщику CeAppMgr.exe из ActiveSync; "" когда его нет.
+        /// </summary>
+        private string FindActiveSync()
+        {
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\CEAPPMGR.EXE"))
+            {
+                if (key == null) return "";
+                string path = key.GetValue("") as string;
+                if (String.IsNullOrEmpty(path) || !File.Exists(path)) return "";
+                return path;
+            }
+        }
+
+        private bool CheckAdminRights()
+        {
+            WindowsPrincipal principal = new WindowsPrincipal(WindowsIdentity.GetCurrent());
+            if (principal.IsInRole(WindowsBuiltInRole.Administrator)) return true;
+            MessageBox.Show("Для установки нужны права администратора. Запустите программу от имени администратора.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Stop);
+            return false;
+        }
+
+        /// <summary>
+        /// Разрешает установку неподписанных cab-файлов на терминале без вопросов.
+        /// </summary>
+        private void SetSecurityFlags()
+        {
+            using (RemoteDeviceManager rapi = new RemoteDeviceManager())
+            using (RemoteDevice device = rapi.Devices.FirstConnectedDevice)
+            using (RemoteDevice.DeviceRegistryKey key = device.DeviceRegistryLocalMachine.CreateSubKey(@"Security\Policies\Policies"))
+            {
+                key.SetValue("00001001", 1);
+                key.SetValue("00001005", 16);
+                key.SetValue("0000101a", 1);
+            }
+        }
+
+        /// <summary>
+        /// Заполняет список пресетов и выбирает тот, что прошлая установка записала на терминал.
+        /// </summary>
+        private void FindDeviceConfig()
+        {
+            presetsBox.Items.Clear();
+            string[] presets = Directory.GetFiles(Path.Combine(Application.StartupPath, "Presets"), "*.xml");
+            Array.Sort(presets);
+            foreach (string preset in presets)
+                presetsBox.Items.Add(Path.GetFileNameWithoutExtension(preset));
+
+            string presetName = "";
+            using (RemoteDeviceManager rapi = new RemoteDeviceManager())
+            using (RemoteDevice device = rapi.Devices.FirstConnectedDevice)
+            {
+                string remoteAppPath = GetRemoteAppPath(device);
+                string presetRemote = Path.Combine(remoteAppPath, "MobileSMARTS.preset");
+                if (remoteAppPath != "" && device.DeviceFileExists(presetRemote))
+                {
+                    string presetFile = Path.GetTempFileName();
+                    device.CopyFileFromDevice(presetFile, presetRemote, true);
+                    presetName = File.ReadAllText(presetFile).Trim();
+                    File.Delete(presetFile);
+                }
+            }
+
+            int index = presetsBox.Items.IndexOf(presetName);
+            if (index >= 0)
+            {
+                presetsBox.SelectedIndex = index;
+            }
+            else
+            {
+                notFoundDeviceLabel.Visible = true;
+                advPropsPanel.Enabled = false;
+                simplePropsPanel.Enabled = false;
+                advOpsButton.Enabled = false;
+            }
+        }
+
+        /// <summary>
+        /// Сохраняет полученную с сервера конфигурацию в папку элемента сервера, чтобы Setup
+        /// скопировал ее как конфигурацию из папки, и показывает ее.
+        /// </summary>
+        private void FillEnvironmentComboBox(Alnotor.Warehouse.Environment environment)
+        {
+            string folder = (chooseConfigComboBox.SelectedItem as ConfigItem).FullDirPath;
+            Directory.CreateDirectory(folder);
+            string path = Path.Combine(folder, "Alnotor.Warehouse.Environment.xml");
+            using (StreamWriter writer = new StreamWriter(path))
+            {
+                new XmlSerializer(typeof(Alnotor.Warehouse.Environment)).Serialize(writer, environment);
+            }
+            LoadCurrentEnvironment(path);
+            CheckSetupAvaibility();
+        }
+
+        private void ClearSetupAvaibility()
+        {
+            configAuthorLabel.Text = "не удалось загрузить";
+            configDateLabel.Text = "не удалось загрузить";
+            configDescrLabel.Text = "не удалось загрузить";
+            setupButton.Enabled = false;
+        }
+
+        /// <summary>
+        /// Адрес веб-сервиса из поля адреса, обратно FillAdressBox.
+        /// </summary>
+        private string FormatWebServiceAddress(bool forDevice)
+        {
+            string scheme = (forDevice && gzipBox.Checked) ? "zhttp://" : "http://";
+            return scheme + webServiceUrlTextBox.Text.Trim() + "/MobileSMARTS/DataStorage.asmx";
+        }
+
+        private string GetFilesPath()
+        {
+            return Path.Combine(Application.StartupPath, "Files");
+        }
 
         private bool SaveAppSettings(System.Devices.RemoteDevice rapi)
         {
