@@ -1140,8 +1140,8 @@ namespace Alnotor.PocketSetup
         }
         /// <summary>
         /// The callback arrives on a worker thread, so controls are updated through Invoke. An
-        /// exception from EndGetEnvironment still runs the finally block, which then takes the
-        /// empty-environment path, and then propagates from Invoke.
+        /// exception from EndGetEnvironment is logged, and the finally block then takes the
+        /// empty-environment path.
         /// </summary>
         private void EndLoadEnvironmentFromServerAsync(IAsyncResult res)
         {
@@ -1149,6 +1149,10 @@ namespace Alnotor.PocketSetup
                 try
                 {
                     currentEnvironment = service.EndGetEnvironment(res);
+                }
+                catch (Exception ex)
+                {
+                    Log.Write("Не удалось загрузить конфигурацию с сервера", ex);
                 }
                 finally
                 {
