@@ -51,6 +51,17 @@ namespace PocketSetup.Tests
         }
 
         /// <summary>
+        /// A new MainForm, shown, once the timer has found the connected terminal.
+        /// </summary>
+        public static MainForm StartConnected()
+        {
+            MainForm form = new MainForm();
+            form.Show();
+            Assert.True(Pump(() => Get<Panel>(form, "mainPanel").Visible, 5000));
+            return form;
+        }
+
+        /// <summary>
         /// Path beside PocketSetup.exe, where the program looks for its data.
         /// </summary>
         public static string Beside(string name)

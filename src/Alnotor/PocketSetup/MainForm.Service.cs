@@ -1075,7 +1075,7 @@ namespace Alnotor.PocketSetup
                 tsdPictureBox.Image = null;
                 return;
             }
-            string imagePath = Path.Combine(Application.StartupPath, @"Images\"+presetsBox.Text+".jpg");
+            string imagePath = Path.Combine(Application.StartupPath, "Images", presetsBox.Text + ".jpg");
             if(File.Exists(imagePath))
             {
                 try
@@ -1103,7 +1103,12 @@ namespace Alnotor.PocketSetup
                 {
                     ConfigItem otherDirItem = new ConfigItem("", false, dlg.SelectedPath);
                     chooseConfigComboBox.Items.Insert(chooseConfigComboBox.Items.Count - 1, otherDirItem);
-                    chooseConfigComboBox.SelectedItem = otherDirItem;
+                    // Where the insert itself moves the selection onto the new item (Mono), no
+                    // event follows, so the handler is run for it here.
+                    if (chooseConfigComboBox.SelectedItem == otherDirItem)
+                        chooseConfigComboBox_SelectedIndexChanged(sender, e);
+                    else
+                        chooseConfigComboBox.SelectedItem = otherDirItem;
                 }
                 else
                 {
