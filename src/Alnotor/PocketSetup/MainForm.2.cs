@@ -838,10 +838,10 @@ namespace Alnotor.PocketSetup {
                     targetPath = @"\ItsUtils.dll";
                                             
                 string currentDir = this.GetType().Assembly.CodeBase;
-                // The CodeBase URI is turned into a local path by dropping the scheme. The
+                // The CodeBase URI is turned into a local path. The
                 // embedded resource is extracted only once, next to the executable.
                 if (currentDir.StartsWith("file:///")) {
-                    currentDir = currentDir.Substring("file:///".Length);                    
+                    currentDir = new Uri(currentDir).LocalPath;                    
                 }
 
                 currentDir = Path.GetDirectoryName(currentDir);

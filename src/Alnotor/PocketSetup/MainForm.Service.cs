@@ -564,7 +564,7 @@ namespace Alnotor.PocketSetup
                             // "C:\Setup\Res" and file "C:\Setup\Res\a\b.txt" give "a\b.txt",
                             // placed at "to\a\b.txt".
                             string to1 = file.Substring(from.Length);
-                            if (to1.StartsWith("\\")) to1 = to1.Substring(1);
+                            if (to1.StartsWith("\\") || to1.StartsWith("/")) to1 = to1.Substring(1);
 
                             string to2 = Path.Combine(to, to1);
 
