@@ -838,8 +838,8 @@ namespace Alnotor.PocketSetup {
                     targetPath = @"\ItsUtils.dll";
                                             
                 string currentDir = this.GetType().Assembly.CodeBase;
-                // The CodeBase URI is turned into a local path. The
-                // embedded resource is extracted only once, next to the executable.
+                // The CodeBase URI is turned into a local path. The embedded resource is
+                // extracted only once, next to the executable.
                 if (currentDir.StartsWith("file:///")) {
                     currentDir = new Uri(currentDir).LocalPath;                    
                 }
