@@ -41,10 +41,8 @@ namespace PocketSetup.Tests
             {
                 using (Server server = new Server())
                 using (new Terminal())
-                using (MainForm form = new MainForm())
+                using (MainForm form = FormTester.StartConnected())
                 {
-                    form.Show();
-                    Assert.True(FormTester.Pump(() => FormTester.Get<Panel>(form, "mainPanel").Visible, 5000));
                     ComboBox address = FormTester.Get<ComboBox>(form, "webServiceUrlTextBox");
                     ComboBox configs = FormTester.Get<ComboBox>(form, "chooseConfigComboBox");
                     Label author = FormTester.Get<Label>(form, "configAuthorLabel");
