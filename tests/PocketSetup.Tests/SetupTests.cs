@@ -137,6 +137,21 @@ namespace PocketSetup.Tests
         }
 
         [Fact]
+        public void SetupInstallsTheStringResourcesOfTheTerminalsCompactFramework()
+        {
+            device.DeviceRegistryLocalMachine.CreateSubKey(@"Software\Microsoft\.NETCompactFramework").SetValue("2.0.7045.00", 1);
+
+            using (MainForm form = Ready("Windows Mobile"))
+            using (MessageBoxes boxes = new MessageBoxes(DialogResult.OK, DialogResult.No))
+            {
+                FormTester.Call(form, "setupButton_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { "Программа установлена на терминал.", "Запустить программу на терминале?" }, boxes.Texts);
+            }
+
+            Assert.Equal(1, device.DeviceRegistryLocalMachine.OpenSubKey(@"Software\Apps\Microsoft .NET CF 2.0 ENU-String Resource").GetValue("Instl", null));
+        }
+
+        [Fact]
         public void CabFilesSortNamesFirstThenNumbersDescending()
         {
             Comparison<string> compare = (Comparison<string>)Delegate.CreateDelegate(typeof(Comparison<string>), typeof(MainForm), "CompareFilesByExtension");
