@@ -9,8 +9,10 @@ namespace Alnotor
     {       
         /// <summary>
         /// Field order and types set the byte layout of the descriptor header, so reordering or
-        /// resizing a field moves every later field.
+        /// resizing a field moves every later field. Pack 4 keeps the marshaled size at the 100
+        /// bytes that the fields add up to.
         /// </summary>
+        [StructLayout(LayoutKind.Sequential, Pack = 4)]
         public struct HEADERDATA
         {
             public uint signature;
@@ -90,19 +92,24 @@ namespace Alnotor
         {
             _stream = File.OpenRead(strFileName);
 
-            // The header has to be read first because every later reader seeks to an offset taken
-            // from it. The readers after it seek absolutely, so their order among themselves does
-            // not matter.
-            _ReadHeader();
-            _ReadStrings();
-            _ReadDirs();
-            _ReadFiles();
-            _ReadRegHives();
-            _ReadRegKeys();
-            _ReadLinks();
-
-            _stream.Close();
-            _stream.Dispose();
+            try
+            {
+                // The header has to be read first because every later reader seeks to an offset
+                // taken from it. The readers after it seek absolutely, so their order among
+                // themselves does not matter.
+                _ReadHeader();
+                _ReadStrings();
+                _ReadDirs();
+                _ReadFiles();
+                _ReadRegHives();
+                _ReadRegKeys();
+                _ReadLinks();
+            }
+            finally
+            {
+                _stream.Close();
+                _stream.Dispose();
+            }
         }
 
         public bool Save(string strFileName)
@@ -224,6 +231,7 @@ namespace Alnotor
         public bool AddKey(string strPath, string strValue, Object objValue)
         {
             ushort h = AddRegistryHive(strPath);
+            if (h == 65535) return false;
             if (AddRegistryKey(h, strValue, objValue) != 65535) return true; else return false;
         }
 
@@ -240,32 +248,32 @@ namespace Alnotor
             nIndex += _bProvider.Length;
 
             _header.cStrings = (ushort)Strings.Count;
-            _header.offStrings = (ushort)nIndex;
+            _header.offStrings = (uint)nIndex;
             foreach (CabCEString s in Strings)
                 nIndex += s.Size;
 
             _header.cDirs = (ushort)Dirs.Count;
-            _header.offDirs = (ushort)nIndex;
+            _header.offDirs = (uint)nIndex;
             foreach (CabCEDirectory d in Dirs)
                 nIndex += d.Size;
 
             _header.cFiles = (ushort)Files.Count;
-            _header.offFiles = (ushort)nIndex;
+            _header.offFiles = (uint)nIndex;
             foreach (CabCEFile f in Files)
                 nIndex += f.Size;
 
             _header.cRegHives = (ushort)Hives.Count;
-            _header.offRegHives = (ushort)nIndex;
+            _header.offRegHives = (uint)nIndex;
             foreach (CabCERegHive r in Hives)
                 nIndex += r.Size;
 
             _header.cRegKeys = (ushort)Keys.Count;
-            _header.offRegKeys = (ushort)nIndex;
+            _header.offRegKeys = (uint)nIndex;
             foreach (CabCERegKey k in Keys)
                 nIndex += k.Size;
 
             _header.cLinks = (ushort)Links.Count;
-            _header.offLinks = (ushort)nIndex;
+            _header.offLinks = (uint)nIndex;
             foreach (CabCELink k in Links)
                 nIndex += k.Size;
 

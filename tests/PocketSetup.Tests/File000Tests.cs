@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Text;
 using Alnotor;
 using Xunit;
@@ -54,6 +55,17 @@ namespace PocketSetup.Tests
         }
 
         [Fact]
+        public void SectionsPast64KAreFoundBehindTheHundredByteHeader()
+        {
+            Assert.Equal(100, Marshal.SizeOf(typeof(File000.HEADERDATA)));
+            File000 f = new File000("A", "B");
+            f.AddString(new string('a', 40000));
+            f.AddString(new string('b', 40000));
+            f.AddKey(Path0, "Url", "x");
+            Assert.Equal("x", SaveAndRead(f).Keys.Single().Data["Url"]);
+        }
+
+        [Fact]
         public void UnknownFieldsAreWrittenBack()
         {
             // Key with the no-overwrite bit 0x2 on a string value "Name"="v"; file with unknown u16 7.
@@ -101,6 +113,8 @@ namespace PocketSetup.Tests
             ushort id = f.AddRegistryHive(Path0);
             Assert.Equal(id, f.AddRegistryHive(Path0));
             Assert.Equal(65535, f.AddRegistryHive(@"HKLM\Software"));
+            Assert.False(f.AddKey(@"HKLM\Software", "N", 1));
+            Assert.Empty(f.Keys);
             Assert.Single(f.Hives);
             Assert.Equal(f.AddString("Alnotor"), f.AddString("Alnotor"));
             Assert.Equal(2, f.Strings.Count);
