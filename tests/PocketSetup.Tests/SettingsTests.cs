@@ -52,7 +52,7 @@ namespace PocketSetup.Tests
         [Fact]
         public void LoadAppSettingsReadsEachKindOfValue()
         {
-            string first = WriteConfig("<add key=\"onlineSyncInterval\" value=\"never\" /><add key=\"vibrateNumber\" value=\"3\" /><add key=\"osVersion\" value=\"CE\" /><add key=\"kiosk\" value=\"TRUE\" /><add key=\"blockMode\" value=\"yes\" />");
+            string first = WriteConfig("<add key=\"onlineSyncInterval\" value=\"never\" /><add key=\"vibrateNumber\" value=\"3\" /><add key=\"osVersion\" value=\"CE\" /><add key=\"kiosk\" value=\"TRUE\" /><add key=\"blockMode\" value=\"yes\" /><add key=\"documentsPath\" value=\"\\SD\" />");
             string second = WriteConfig("<add key=\"onlineSyncInterval\" value=\"15\" /><add key=\"vibrateNumber\" value=\"-1\" /><add key=\"osVersion\" value=\"Windows Mobile 6\" /><add key=\"kiosk\" value=\"false\" />");
             try
             {
@@ -65,6 +65,7 @@ namespace PocketSetup.Tests
                     Assert.Equal(2, FormTester.Get<ComboBox>(form, "versionBox").SelectedIndex);
                     Assert.True(FormTester.Get<CheckBox>(form, "kioskBox").Checked);
                     Assert.False(FormTester.Get<CheckBox>(form, "blockBox").Checked);
+                    Assert.True(FormTester.Get<RadioButton>(form, "modPathButton").Checked);
 
                     FormTester.Call(form, "LoadAppSettings", second, true);
                     Assert.False(FormTester.Get<CheckBox>(form, "checkBox1").Checked);
@@ -72,6 +73,7 @@ namespace PocketSetup.Tests
                     Assert.False(FormTester.Get<CheckBox>(form, "vibrateBox").Checked);
                     Assert.Equal(1, FormTester.Get<ComboBox>(form, "versionBox").SelectedIndex);
                     Assert.False(FormTester.Get<CheckBox>(form, "kioskBox").Checked);
+                    Assert.True(FormTester.Get<RadioButton>(form, "defaultPathButton").Checked);
                 }
             }
             finally

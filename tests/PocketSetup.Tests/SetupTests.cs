@@ -41,7 +41,7 @@ namespace PocketSetup.Tests
             terminal.Dispose();
             foreach (string dir in new[] { "Configurations", "Files", "Addins" })
                 if (Directory.Exists(FormTester.Beside(dir))) Directory.Delete(FormTester.Beside(dir), true);
-            foreach (string file in new[] { "MobileSMARTS.exe.xml", "Presets/X.xml", "Alnotor20X.x86.cab", "install20.X.ini", "itsutils.dl_" })
+            foreach (string file in new[] { "MobileSMARTS.exe.xml", "Presets/X.xml", "Alnotor20X.x86.cab", "install20.X.ini", "itsutils.dl_", "Y.cab", "Y.ini" })
                 File.Delete(FormTester.Beside(file));
         }
 
@@ -149,6 +149,27 @@ namespace PocketSetup.Tests
             }
 
             Assert.Equal(1, device.DeviceRegistryLocalMachine.OpenSubKey(@"Software\Apps\Microsoft .NET CF 2.0 ENU-String Resource").GetValue("Instl", null));
+        }
+
+        [Fact]
+        public void SetupAsksAgainWhileTheFolderThatTheInstallerNamesIsMissing()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "_setup.xml"), @"<wap-provisioningdoc><characteristic type='Install'>
+                <parm name='AppName' value='Alnotor MobileSMARTS'/><parm name='InstallDir' value='\Missing'/></characteristic></wap-provisioningdoc>");
+            new CabInfo(FormTester.Beside("Y.cab")).PackFiles(dir, new[] { "_setup.xml" }, new[] { "_setup.xml" }, Microsoft.Deployment.Compression.CompressionLevel.None, null);
+            Directory.Delete(dir, true);
+            File.WriteAllText(FormTester.Beside("Y.ini"), "[CEAppManager]\nComponent=Y\n[Y]\nCabFiles=Y.cab\n");
+            File.WriteAllText(FormTester.Beside("Presets/X.xml"), "<config ini='Y.ini'/>");
+
+            using (MainForm form = Ready("X"))
+            using (MessageBoxes boxes = new MessageBoxes(DialogResult.OK, DialogResult.Cancel))
+            {
+                FormTester.Call(form, "setupButton_Click", null, EventArgs.Empty);
+                string missing = "Папка программы на терминале не найдена. Нажмите OK, чтобы проверить еще раз, или Отмена, чтобы прервать установку.";
+                Assert.Equal(new[] { missing, missing }, boxes.Texts);
+            }
         }
 
         [Fact]

@@ -139,10 +139,10 @@ namespace Alnotor.PocketSetup {
                 if (res == 1) {
                     //Узнаю путь к программе
                     string remoteAppPath = "";
-                    // This loop repeats until the registry yields a path. Cancel ends the setup.
-                    // OK re-reads the registry, so the user can fix the device and retry without
-                    // reinstalling.
-                    while (remoteAppPath == "" || remoteAppPath == null) {
+                    // This loop repeats until the registry yields a path that exists on the device.
+                    // Cancel ends the setup. OK re-reads the registry, so the user can fix the
+                    // device and retry without reinstalling.
+                    while (remoteAppPath == "" || remoteAppPath == null || !device.DeviceFileExists(remoteAppPath)) {
                         remoteAppPath = GetRemoteAppPath(device);
                         if (remoteAppPath == null || remoteAppPath == string.Empty || !device.DeviceFileExists(remoteAppPath)) {
                             DialogResult help = MessageBox.Show(LocalizationResources.GetString("ClientSetup\\WebServiceSetupForm.cs:1331"), this.Text, MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
@@ -364,7 +364,7 @@ namespace Alnotor.PocketSetup {
                             } catch (Exception eee) {
                                 Type exceptionType = eee.GetBaseException().GetType();
                                 if (exceptionType == typeof(COMException)) {
-                                    ExternalException rebootException = (ExternalException)eee;
+                                    ExternalException rebootException = (ExternalException)eee.GetBaseException();
                                     // This COM error code is taken as an expected result of the
                                     // reboot call, so no failure message is shown for it. Any
                                     // other error asks the user to reboot by hand.
@@ -632,6 +632,7 @@ namespace Alnotor.PocketSetup {
 
                 ci = new Microsoft.Deployment.Compression.Cab.CabInfo(desCab);
                 ci.PackFiles(dirWithFiles, files, files, Microsoft.Deployment.Compression.CompressionLevel.None, null);
+                System.IO.Directory.Delete(dirWithFiles, true);
 
                 #endregion
 
@@ -732,6 +733,7 @@ namespace Alnotor.PocketSetup {
                 if (String.IsNullOrEmpty(appPathRemote))
                     appPathRemote = regKey.GetValue("InstallDir", "") as string;
 
+                regKey.Dispose();
                 return appPathRemote;
             } catch {
                 return "";
@@ -751,6 +753,8 @@ namespace Alnotor.PocketSetup {
                 try {
                     regKey.DeleteValue("InstallDir");
                 } catch { }
+
+                regKey.Dispose();
             } catch {
             }
         }
@@ -814,7 +818,7 @@ namespace Alnotor.PocketSetup {
             } catch (Exception eea) {
                 Type exceptionType = eea.GetBaseException().GetType();
                 if (exceptionType == typeof(COMException)) {
-                    ExternalException rebootException = (ExternalException)eea;
+                    ExternalException rebootException = (ExternalException)eea.GetBaseException();
                     if (rebootException.ErrorCode != -2147014843) {
                         MessageBox.Show("Не удалось автоматически перегрузить терминал. Сделайте это вручную.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Stop);
                     }

@@ -159,9 +159,8 @@ namespace Alnotor.PocketSetup
 					MessageBox.Show("Ошибка при получении кода терминала: " + description, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				}
 			}
-			// Only enables the copy button; nothing here disables it again after a later failed
-			// read.
-			if (activateButtons) copyToBufferButton.Enabled = true;
+			// The copy button is enabled only while the box holds a code read from the terminal.
+			copyToBufferButton.Enabled = activateButtons;
 		}
 
 		private void getDeviceCodeButton_Click(object sender, EventArgs e)
@@ -315,8 +314,8 @@ namespace Alnotor.PocketSetup
 
 		private void addinsButton_Click(object sender, EventArgs e)
 		{
-			AddinsForm form = new AddinsForm();
-			form.ShowDialog();
+			using (AddinsForm form = new AddinsForm())
+				form.ShowDialog();
 		}
 		#endregion
 

@@ -207,6 +207,7 @@ namespace Alnotor.PocketSetup
                         if (newKey == null) throw new ApplicationException(String.Format("Не удалось создать ключ реестра: '{0}'.", keyPath));
 
                         // вбиваем пропертисы
+                        using (newKey)
                         foreach (XmlElement valueNode in keyNode.ChildNodes)
                         {
                             XmlAttribute propName = valueNode.Attributes["name"];
@@ -229,7 +230,8 @@ namespace Alnotor.PocketSetup
 
                             if (propType == null) propType = typeof(string);
                             // Throws for text that does not convert to the type, such as "abc" for
-                            // System.Int32, which aborts the rest of this key.
+                            // System.Int32, which aborts the rest of this key; the key is disposed
+                            // either way.
                             oPropValue = Convert.ChangeType(propValueValue, propType);
 
                             System.Text.Encoding enc = System.Text.Encoding.GetEncoding("UTF-16");
@@ -256,10 +258,6 @@ namespace Alnotor.PocketSetup
                             }
                             else newKey.SetValue(propValueStr, oPropValue);
                         }
-
-                        // The key is disposed only on success; when a value fails, the exception
-                        // skips this call.
-                        newKey.Dispose();
                     }
                     catch (Exception inEx)
                     {
@@ -406,6 +404,7 @@ namespace Alnotor.PocketSetup
                         if (newKey == null) throw new ApplicationException(String.Format("Не удалось создать ключ реестра: '{0}'.", keyPath));
 
                         // вбиваем пропертисы
+                        using (newKey)
                         foreach (XmlElement valueNode in keyNode.ChildNodes)
                         {
                             XmlAttribute propName = valueNode.Attributes["name"];
@@ -773,7 +772,7 @@ namespace Alnotor.PocketSetup
                             if (bytesInSec == 0)
                                 bytesInSec = (int)((new FileInfo(from)).Length / time * 1000);
                             else
-                                bytesInSec = (bytesInSec + (int)((new FileInfo(from)).Length / time) * 1000) / 2;
+                                bytesInSec = (bytesInSec + (int)((new FileInfo(from)).Length / time * 1000)) / 2;
                         }
 
 

@@ -553,7 +553,8 @@ namespace Alnotor.PocketSetup
 
             //загрузка документов
             this.whdocsBox.Text = config.AppSettings["documentsPath"];
-            this.defaultPathButton.Checked = true;
+            if (this.whdocsBox.Text == "") this.defaultPathButton.Checked = true;
+            else this.modPathButton.Checked = true;
             if (this.config.AppSettings["osVersion"] != "")
             {
                 string osVersion = this.config.AppSettings["osVersion"].ToString();
