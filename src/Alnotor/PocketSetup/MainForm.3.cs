@@ -111,7 +111,8 @@ namespace Alnotor.PocketSetup
 				// A missing key means the program was never installed or run on the terminal; the
 				// empty result is shown as "code not received" by the caller.
 				if (rk == null) return "";
-				return rk.GetValue("DeviceId", "") as string;
+				using (rk)
+					return rk.GetValue("DeviceId", "") as string;
 			}
 			finally
 			{
