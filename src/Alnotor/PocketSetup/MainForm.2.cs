@@ -142,12 +142,13 @@ namespace Alnotor.PocketSetup {
                     // This loop repeats until the registry yields a path that exists on the device.
                     // Cancel ends the setup. OK re-reads the registry, so the user can fix the
                     // device and retry without reinstalling.
-                    while (remoteAppPath == "" || remoteAppPath == null || !device.DeviceFileExists(remoteAppPath)) {
+                    while (remoteAppPath == "" || remoteAppPath == null) {
                         remoteAppPath = GetRemoteAppPath(device);
                         if (remoteAppPath == null || remoteAppPath == string.Empty || !device.DeviceFileExists(remoteAppPath)) {
                             DialogResult help = MessageBox.Show(LocalizationResources.GetString("ClientSetup\\WebServiceSetupForm.cs:1331"), this.Text, MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
                             if (help == DialogResult.Cancel)
                                 return;
+                            remoteAppPath = "";
                         }
                     }
 
