@@ -25,7 +25,7 @@ namespace PocketSetup.Tests
                 FormTester.Call(form, "advOpsButton_Click", null, EventArgs.Empty);
                 Assert.True(FormTester.Get<Panel>(form, "simplePropsPanel").Visible);
 
-                FormTester.Get<CheckBox>(form, "checkBox1").Checked = true;
+                FormTester.Get<CheckBox>(form, "noOnlineSyncBox").Checked = true;
                 Assert.False(FormTester.Get<NumericUpDown>(form, "syncOnlineBox").Enabled);
                 FormTester.Get<CheckBox>(form, "vibrateBox").Checked = true;
                 Assert.True(FormTester.Get<NumericUpDown>(form, "vibrateDeviceBox").Enabled);

@@ -105,7 +105,7 @@ namespace PocketSetup.Tests
                     presets.SelectedItem = "Own";
                     Assert.False(FormTester.Get<GroupBox>(form, "serverConfigBox").Visible);
                     Assert.False(FormTester.Get<ComboBox>(form, "chooseConfigComboBox").Visible);
-                    Assert.False(FormTester.Get<GroupBox>(form, "groupBox7").Enabled);
+                    Assert.False(FormTester.Get<GroupBox>(form, "docStorageGroupBox").Enabled);
                     Assert.True(FormTester.Get<RadioButton>(form, "modPathButton").Checked);
                     Assert.Equal(@"\SD Card\Docs", FormTester.Get<ComboBox>(form, "whdocsBox").Text);
                     Assert.Equal(@"\SD Card\Docs", FormTester.Get<string>(form, "recommendedDocPath"));
@@ -113,7 +113,7 @@ namespace PocketSetup.Tests
                     presets.SelectedItem = "Bare";
                     Assert.Equal("", FormTester.Get<string>(form, "recommendedDocPath"));
                     Assert.Equal(4, FormTester.Get<ComboBox>(form, "whdocsBox").Items.Count);
-                    Assert.True(FormTester.Get<GroupBox>(form, "groupBox7").Enabled);
+                    Assert.True(FormTester.Get<GroupBox>(form, "docStorageGroupBox").Enabled);
                 }
             }
             finally

@@ -59,7 +59,7 @@ namespace PocketSetup.Tests
                 using (MainForm form = new MainForm())
                 {
                     FormTester.Call(form, "LoadAppSettings", first, true);
-                    Assert.True(FormTester.Get<CheckBox>(form, "checkBox1").Checked);
+                    Assert.True(FormTester.Get<CheckBox>(form, "noOnlineSyncBox").Checked);
                     Assert.True(FormTester.Get<CheckBox>(form, "vibrateBox").Checked);
                     Assert.Equal(3, FormTester.Get<NumericUpDown>(form, "vibrateDeviceBox").Value);
                     Assert.Equal(2, FormTester.Get<ComboBox>(form, "versionBox").SelectedIndex);
@@ -68,7 +68,7 @@ namespace PocketSetup.Tests
                     Assert.True(FormTester.Get<RadioButton>(form, "modPathButton").Checked);
 
                     FormTester.Call(form, "LoadAppSettings", second, true);
-                    Assert.False(FormTester.Get<CheckBox>(form, "checkBox1").Checked);
+                    Assert.False(FormTester.Get<CheckBox>(form, "noOnlineSyncBox").Checked);
                     Assert.Equal(15, FormTester.Get<NumericUpDown>(form, "syncOnlineBox").Value);
                     Assert.False(FormTester.Get<CheckBox>(form, "vibrateBox").Checked);
                     Assert.Equal(1, FormTester.Get<ComboBox>(form, "versionBox").SelectedIndex);

@@ -44,7 +44,7 @@ namespace Alnotor.PocketSetup
             this.simplePropsPanel = new System.Windows.Forms.Panel();
             this.checkConnectionLabel = new System.Windows.Forms.Label();
             this.checkConnectionBox = new System.Windows.Forms.TextBox();
-            this.checkBox1 = new System.Windows.Forms.CheckBox();
+            this.noOnlineSyncBox = new System.Windows.Forms.CheckBox();
             this.syncOnlineLabel = new System.Windows.Forms.Label();
             this.syncOnlineBox = new System.Windows.Forms.NumericUpDown();
             this.versionLabel = new System.Windows.Forms.Label();
@@ -55,7 +55,7 @@ namespace Alnotor.PocketSetup
             this.vibrateBox = new System.Windows.Forms.CheckBox();
             this.vibrateDeviceBox = new System.Windows.Forms.NumericUpDown();
             this.autorunBox = new System.Windows.Forms.CheckBox();
-            this.groupBox7 = new System.Windows.Forms.GroupBox();
+            this.docStorageGroupBox = new System.Windows.Forms.GroupBox();
             this.defaultPathButton = new System.Windows.Forms.RadioButton();
             this.modPathButton = new System.Windows.Forms.RadioButton();
             this.whdocsBox = new System.Windows.Forms.ComboBox();
@@ -96,13 +96,13 @@ namespace Alnotor.PocketSetup
             this.addinsButton = new System.Windows.Forms.Button();
             this.setupButton = new System.Windows.Forms.Button();
             this.exitButton = new System.Windows.Forms.Button();
-            this.timer1 = new System.Windows.Forms.Timer(this.components);
+            this.terminalTimer = new System.Windows.Forms.Timer(this.components);
             this.waitPanel.SuspendLayout();
             this.mainPanel.SuspendLayout();
             this.configSelectPanel.SuspendLayout();
             this.serverConfigBox.SuspendLayout();
             this.simplePropsPanel.SuspendLayout();
-            this.groupBox7.SuspendLayout();
+            this.docStorageGroupBox.SuspendLayout();
             this.advPropsPanel.SuspendLayout();
             this.advServerPropsPanel.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.tsdPictureBox)).BeginInit();
@@ -359,7 +359,7 @@ namespace Alnotor.PocketSetup
             // 
             this.simplePropsPanel.Controls.Add(this.checkConnectionLabel);
             this.simplePropsPanel.Controls.Add(this.checkConnectionBox);
-            this.simplePropsPanel.Controls.Add(this.checkBox1);
+            this.simplePropsPanel.Controls.Add(this.noOnlineSyncBox);
             this.simplePropsPanel.Controls.Add(this.syncOnlineLabel);
             this.simplePropsPanel.Controls.Add(this.syncOnlineBox);
             this.simplePropsPanel.Controls.Add(this.versionLabel);
@@ -370,7 +370,7 @@ namespace Alnotor.PocketSetup
             this.simplePropsPanel.Controls.Add(this.vibrateBox);
             this.simplePropsPanel.Controls.Add(this.vibrateDeviceBox);
             this.simplePropsPanel.Controls.Add(this.autorunBox);
-            this.simplePropsPanel.Controls.Add(this.groupBox7);
+            this.simplePropsPanel.Controls.Add(this.docStorageGroupBox);
             this.simplePropsPanel.Location = new System.Drawing.Point(12, 212);
             this.simplePropsPanel.Name = "simplePropsPanel";
             this.simplePropsPanel.Size = new System.Drawing.Size(576, 260);
@@ -391,14 +391,14 @@ namespace Alnotor.PocketSetup
             this.checkConnectionBox.Size = new System.Drawing.Size(60, 20);
             this.checkConnectionBox.TabIndex = 1;
             // 
-            // checkBox1
+            // noOnlineSyncBox
             // 
-            this.checkBox1.Location = new System.Drawing.Point(0, 26);
-            this.checkBox1.Name = "checkBox1";
-            this.checkBox1.Size = new System.Drawing.Size(270, 20);
-            this.checkBox1.TabIndex = 2;
-            this.checkBox1.Text = "Не выполнять онлайн-синхронизацию";
-            this.checkBox1.CheckedChanged += new System.EventHandler(this.checkBox1_CheckedChanged);
+            this.noOnlineSyncBox.Location = new System.Drawing.Point(0, 26);
+            this.noOnlineSyncBox.Name = "noOnlineSyncBox";
+            this.noOnlineSyncBox.Size = new System.Drawing.Size(270, 20);
+            this.noOnlineSyncBox.TabIndex = 2;
+            this.noOnlineSyncBox.Text = "Не выполнять онлайн-синхронизацию";
+            this.noOnlineSyncBox.CheckedChanged += new System.EventHandler(this.noOnlineSyncBox_CheckedChanged);
             // 
             // syncOnlineLabel
             // 
@@ -486,16 +486,16 @@ namespace Alnotor.PocketSetup
             this.autorunBox.TabIndex = 12;
             this.autorunBox.Text = "Автозапуск программы";
             // 
-            // groupBox7
+            // docStorageGroupBox
             // 
-            this.groupBox7.Controls.Add(this.defaultPathButton);
-            this.groupBox7.Controls.Add(this.modPathButton);
-            this.groupBox7.Controls.Add(this.whdocsBox);
-            this.groupBox7.Location = new System.Drawing.Point(0, 132);
-            this.groupBox7.Name = "groupBox7";
-            this.groupBox7.Size = new System.Drawing.Size(576, 80);
-            this.groupBox7.TabIndex = 13;
-            this.groupBox7.Text = "Хранение документов";
+            this.docStorageGroupBox.Controls.Add(this.defaultPathButton);
+            this.docStorageGroupBox.Controls.Add(this.modPathButton);
+            this.docStorageGroupBox.Controls.Add(this.whdocsBox);
+            this.docStorageGroupBox.Location = new System.Drawing.Point(0, 132);
+            this.docStorageGroupBox.Name = "docStorageGroupBox";
+            this.docStorageGroupBox.Size = new System.Drawing.Size(576, 80);
+            this.docStorageGroupBox.TabIndex = 13;
+            this.docStorageGroupBox.Text = "Хранение документов";
             // 
             // defaultPathButton
             // 
@@ -846,11 +846,11 @@ namespace Alnotor.PocketSetup
             this.exitButton.Text = "Выход";
             this.exitButton.Click += new System.EventHandler(this.exitButton_Click);
             // 
-            // timer1
+            // terminalTimer
             // 
-            this.timer1.Enabled = true;
-            this.timer1.Interval = 1000;
-            this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
+            this.terminalTimer.Enabled = true;
+            this.terminalTimer.Interval = 1000;
+            this.terminalTimer.Tick += new System.EventHandler(this.terminalTimer_Tick);
             // 
             // MainForm
             // 
@@ -870,7 +870,7 @@ namespace Alnotor.PocketSetup
             ((System.ComponentModel.ISupportInitialize)(this.delayConnectionBox)).EndInit();
             this.advServerPropsPanel.ResumeLayout(false);
             this.advPropsPanel.ResumeLayout(false);
-            this.groupBox7.ResumeLayout(false);
+            this.docStorageGroupBox.ResumeLayout(false);
             this.simplePropsPanel.ResumeLayout(false);
             this.serverConfigBox.ResumeLayout(false);
             this.configSelectPanel.ResumeLayout(false);
@@ -910,7 +910,7 @@ namespace Alnotor.PocketSetup
         private System.Windows.Forms.Panel simplePropsPanel;
         private System.Windows.Forms.Label checkConnectionLabel;
         private System.Windows.Forms.TextBox checkConnectionBox;
-        private System.Windows.Forms.CheckBox checkBox1;
+        private System.Windows.Forms.CheckBox noOnlineSyncBox;
         private System.Windows.Forms.Label syncOnlineLabel;
         private System.Windows.Forms.NumericUpDown syncOnlineBox;
         private System.Windows.Forms.Label versionLabel;
@@ -921,7 +921,7 @@ namespace Alnotor.PocketSetup
         private System.Windows.Forms.CheckBox vibrateBox;
         private System.Windows.Forms.NumericUpDown vibrateDeviceBox;
         private System.Windows.Forms.CheckBox autorunBox;
-        private System.Windows.Forms.GroupBox groupBox7;
+        private System.Windows.Forms.GroupBox docStorageGroupBox;
         private System.Windows.Forms.RadioButton defaultPathButton;
         private System.Windows.Forms.RadioButton modPathButton;
         private System.Windows.Forms.ComboBox whdocsBox;
@@ -962,6 +962,6 @@ namespace Alnotor.PocketSetup
         private System.Windows.Forms.Button addinsButton;
         private System.Windows.Forms.Button setupButton;
         private System.Windows.Forms.Button exitButton;
-        private System.Windows.Forms.Timer timer1;
+        private System.Windows.Forms.Timer terminalTimer;
     }
 }

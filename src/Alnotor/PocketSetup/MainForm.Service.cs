@@ -908,9 +908,9 @@ namespace Alnotor.PocketSetup
 
         #region Events
 
-        private void checkBox1_CheckedChanged(object sender, EventArgs e)
+        private void noOnlineSyncBox_CheckedChanged(object sender, EventArgs e)
         {
-            if (checkBox1.Checked) syncOnlineBox.Enabled = false;
+            if (noOnlineSyncBox.Checked) syncOnlineBox.Enabled = false;
             else syncOnlineBox.Enabled = true;
         }
 
@@ -1047,7 +1047,7 @@ namespace Alnotor.PocketSetup
                     this.whdocsBox.Items.Add(@"\SD\Documents");
                     this.whdocsBox.Items.Add(@"\Flash File Store\Documents");
                 }
-                groupBox7.Enabled = enabledDocStorage;
+                docStorageGroupBox.Enabled = enabledDocStorage;
             }
             ShowHideServerPath(show);
             LoadTsdImage();

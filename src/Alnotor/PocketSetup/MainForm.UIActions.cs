@@ -169,11 +169,11 @@ namespace Alnotor.PocketSetup
 			UpdateDeviceCode(true);
 		}
 
-		private void timer1_Tick(object sender, EventArgs e)
+		private void terminalTimer_Tick(object sender, EventArgs e)
 		{
 			// The timer is stopped while a tick runs so a slow device query cannot overlap the
 			// next tick; finally always re-enables it, even after an early return or exception.
-			timer1.Enabled = false;
+			terminalTimer.Enabled = false;
 			try
 			{
 				bool termIsAvaible = TerminalAvaible();
@@ -205,7 +205,7 @@ namespace Alnotor.PocketSetup
 			finally
 			{
 				Cursor = Cursors.Arrow;
-				timer1.Enabled = true;
+				terminalTimer.Enabled = true;
 			}
 		}
 

@@ -222,7 +222,7 @@ namespace Alnotor.PocketSetup
             }
             //проверяем интервал онлайн синхронизации
             string syncOnlineInterval;
-            if (!this.checkBox1.Checked)
+            if (!this.noOnlineSyncBox.Checked)
                 syncOnlineInterval = this.syncOnlineBox.Value.ToString();
             else
                 syncOnlineInterval = ""; //не выполняем
@@ -500,11 +500,11 @@ namespace Alnotor.PocketSetup
                 try
                 {
                     this.syncOnlineBox.Value = Convert.ToDecimal(syncOnlineInterval);
-                    this.checkBox1.Checked = false;
+                    this.noOnlineSyncBox.Checked = false;
                 }
                 catch
                 {
-                    this.checkBox1.Checked = true;
+                    this.noOnlineSyncBox.Checked = true;
                 }
             }
 
