@@ -219,8 +219,8 @@ namespace Alnotor.PocketSetup
                             // значение свойства
                             object oPropValue;
 
-                            string propValueStr = propName.Value;
-                            string propValueValue = propValue.Value;
+                            string propNameStr = propName.Value;
+                            string propValueStr = propValue.Value;
 
                             Type propType = null;
                             XmlAttribute propTypeAttr = valueNode.Attributes["type"];
@@ -232,7 +232,7 @@ namespace Alnotor.PocketSetup
                             // Throws for text that does not convert to the type, such as "abc" for
                             // System.Int32, which aborts the rest of this key; the key is disposed
                             // either way.
-                            oPropValue = Convert.ChangeType(propValueValue, propType);
+                            oPropValue = Convert.ChangeType(propValueStr, propType);
 
                             System.Text.Encoding enc = System.Text.Encoding.GetEncoding("UTF-16");
 
@@ -248,15 +248,15 @@ namespace Alnotor.PocketSetup
                                 if (sPropValue.IndexOf("`") > -1)
                                 {
                                     string[] m_buff = sPropValue.Split('`');
-                                    newKey.SetValue(propValueStr, m_buff);
+                                    newKey.SetValue(propNameStr, m_buff);
                                 }
-                                else newKey.SetValue(propValueStr, sPropValue);
+                                else newKey.SetValue(propNameStr, sPropValue);
                             }
                             else if (oPropValue is Int32)
                             {
-                                newKey.SetValue(propValueStr, (int)oPropValue);
+                                newKey.SetValue(propNameStr, (int)oPropValue);
                             }
-                            else newKey.SetValue(propValueStr, oPropValue);
+                            else newKey.SetValue(propNameStr, oPropValue);
                         }
                     }
                     catch (Exception inEx)
@@ -416,15 +416,15 @@ namespace Alnotor.PocketSetup
                             // значение свойства
                             object oPropValue;
 
-                            string propValueStr = propName.Value;
-                            string propValueValue = propValue.Value;
+                            string propNameStr = propName.Value;
+                            string propValueStr = propValue.Value;
 
                             Type propType = null;
                             XmlAttribute propTypeAttr = valueNode.Attributes["type"];
                             if (propTypeAttr != null) propType = Type.GetType(propTypeAttr.Value, false, true);
 
                             if (propType == null) propType = typeof(string);
-                            oPropValue = Convert.ChangeType(propValueValue, propType);
+                            oPropValue = Convert.ChangeType(propValueStr, propType);
 
                             System.Text.Encoding enc = System.Text.Encoding.GetEncoding("UTF-16");
 
@@ -436,15 +436,15 @@ namespace Alnotor.PocketSetup
                                 if (sPropValue.IndexOf("`") > -1)
                                 {
                                     string[] m_buff = sPropValue.Split('`');
-                                    newKey.SetValue(propValueStr, m_buff);
+                                    newKey.SetValue(propNameStr, m_buff);
                                 }
-                                else newKey.SetValue(propValueStr, sPropValue);
+                                else newKey.SetValue(propNameStr, sPropValue);
                             }
                             else if (oPropValue is Int32)
                             {
-                                newKey.SetValue(propValueStr, (int)oPropValue);
+                                newKey.SetValue(propNameStr, (int)oPropValue);
                             }
-                            else newKey.SetValue(propValueStr, oPropValue);
+                            else newKey.SetValue(propNameStr, oPropValue);
                         }
                     }
                     catch (Exception inEx)
@@ -941,10 +941,10 @@ namespace Alnotor.PocketSetup
             if (presetsBox.Text == null || presetsBox.Text == "") return;
 
             string dirPath = Path.Combine(Application.StartupPath, "Presets");
-            string devicePath = Path.Combine(dirPath, presetsBox.Text);
-            devicePath = devicePath + ".config";
+            string presetPath = Path.Combine(dirPath, presetsBox.Text);
+            presetPath = presetPath + ".config";
 
-            LoadAppSettings(devicePath, true);
+            LoadAppSettings(presetPath, true);
         }
 
         
@@ -957,19 +957,19 @@ namespace Alnotor.PocketSetup
 
             string dirPath = Path.Combine(Application.StartupPath, "Presets");
             
-            string devicePath = Path.Combine(dirPath, presetsBox.Text)+".config";
+            string presetPath = Path.Combine(dirPath, presetsBox.Text)+".config";
             // The ".config" settings load first; the ".xml" beside it then controls visibility and
             // document paths. Without the ".xml" the server path stays hidden and the document
             // list is left unchanged.
-            LoadAppSettings(devicePath, true);
+            LoadAppSettings(presetPath, true);
 
-            devicePath = Path.Combine(dirPath, presetsBox.Text) + ".xml";
+            presetPath = Path.Combine(dirPath, presetsBox.Text) + ".xml";
             bool show = false;
-            if (File.Exists(devicePath))
+            if (File.Exists(presetPath))
             {
                 System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
                 // Load errors here are not caught and propagate out of the event handler.
-                doc.Load(devicePath);
+                doc.Load(presetPath);
                     
                 System.Xml.XmlAttribute serverPath = doc.DocumentElement.Attributes["showServerPath"];
                 if (serverPath != null)

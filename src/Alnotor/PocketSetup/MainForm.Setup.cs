@@ -128,11 +128,11 @@ namespace Alnotor.PocketSetup {
                 EmptyRemoteAppPath(device);
                 psi.WorkingDirectory = cabDir;
                 psi.UseShellExecute = false;
-                Process ppp = Process.Start(psi);
-                ppp.WaitForExit();
+                Process installer = Process.Start(psi);
+                installer.WaitForExit();
                 
                 //Установщик создал ветку реестра? сработала успешно?
-                int res = ppp.ExitCode;
+                int res = installer.ExitCode;
                 // Exit code 1 is treated as a successful install; any other code goes to the error
                 // message at the end. After that, res is reused for the framework and resource
                 // step.

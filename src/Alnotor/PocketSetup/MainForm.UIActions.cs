@@ -101,13 +101,13 @@ namespace Alnotor.PocketSetup
 		private string GetDeviceCode()
 		{
 			System.Devices.RemoteDeviceManager remoteDevMan = null;
-			System.Devices.RemoteDevice ddev = null;
+			System.Devices.RemoteDevice device = null;
 			try
 			{
 				remoteDevMan = new System.Devices.RemoteDeviceManager();
-				ddev = remoteDevMan.Devices.FirstConnectedDevice;
-				if (ddev == null) throw new Exception(LocalizationResources.GetString("ClientSetup\\WebServiceSetupForm.cs:1202"));
-				System.Devices.RemoteDevice.DeviceRegistryKey rk = ddev.DeviceRegistryLocalMachine.OpenSubKey(@"SOFTWARE\Apps\Alnotor MobileSMARTS");
+				device = remoteDevMan.Devices.FirstConnectedDevice;
+				if (device == null) throw new Exception(LocalizationResources.GetString("ClientSetup\\WebServiceSetupForm.cs:1202"));
+				System.Devices.RemoteDevice.DeviceRegistryKey rk = device.DeviceRegistryLocalMachine.OpenSubKey(@"SOFTWARE\Apps\Alnotor MobileSMARTS");
 				// A missing key means the program was never installed or run on the terminal; the
 				// empty result is shown as "code not received" by the caller.
 				if (rk == null) return "";
@@ -119,7 +119,7 @@ namespace Alnotor.PocketSetup
 				// Each dispose is guarded separately so a failure disposing the manager still lets
 				// the device be disposed.
 				try { if (remoteDevMan != null) remoteDevMan.Dispose(); } catch { }
-				try { if (ddev != null) ddev.Dispose(); } catch { }
+				try { if (device != null) device.Dispose(); } catch { }
 			}
 		}
 
