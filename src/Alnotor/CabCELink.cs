@@ -1,6 +1,4 @@
-using System;
 using System.IO;
-using System.Linq;
 
 namespace Alnotor
 {
@@ -31,13 +29,6 @@ namespace Alnotor
                 _type = r.ReadUInt16();
                 _ids = ReadIds(r);
             }
-        }
-
-        /// <summary>For example "link 1: dir 2\#5\#6 -> file 3" (path as string ids).</summary>
-        public override string ToString()
-        {
-            string path = String.Concat(_ids.TakeWhile(id => id != 0).Select(id => "\\#" + id));
-            return String.Format("link {0}: dir {1}{2} -> {3} {4}", Id, _baseDirectory, path, _type == 0 ? "dir" : "file", _target);
         }
 
         protected override void Write(BinaryWriter w)

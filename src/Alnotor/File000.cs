@@ -45,8 +45,6 @@ namespace Alnotor
             public uint reserved4;
         }
 
-        private byte[] _bBuffer;
-
         private byte[] _bAppName;
         private byte[] _bProvider;
         /// <summary>
@@ -440,15 +438,14 @@ namespace Alnotor
 
         private HEADERDATA GetHeader(byte[] bBuffer, ref int nIndex)
         {
-            int nHeaderSize = _nHeaderSize;
-            IntPtr ptrHeader = Marshal.AllocHGlobal(nHeaderSize);
-            Marshal.Copy(bBuffer, nIndex, ptrHeader, nHeaderSize);
+            IntPtr ptrHeader = Marshal.AllocHGlobal(_nHeaderSize);
+            Marshal.Copy(bBuffer, nIndex, ptrHeader, _nHeaderSize);
             HEADERDATA h = (HEADERDATA)Marshal.PtrToStructure(ptrHeader, typeof(HEADERDATA));
             Marshal.FreeHGlobal(ptrHeader);
 
             // The index advances past the header so the caller can keep parsing from the same
             // buffer.
-            nIndex += nHeaderSize;
+            nIndex += _nHeaderSize;
 
             return h;
         }

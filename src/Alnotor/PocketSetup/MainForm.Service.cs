@@ -234,8 +234,6 @@ namespace Alnotor.PocketSetup
                             // either way.
                             oPropValue = Convert.ChangeType(propValueStr, propType);
 
-                            System.Text.Encoding enc = System.Text.Encoding.GetEncoding("UTF-16");
-
                             if (oPropValue is string)
                             {
                                 string sPropValue = oPropValue as string;
@@ -425,8 +423,6 @@ namespace Alnotor.PocketSetup
 
                             if (propType == null) propType = typeof(string);
                             oPropValue = Convert.ChangeType(propValueStr, propType);
-
-                            System.Text.Encoding enc = System.Text.Encoding.GetEncoding("UTF-16");
 
                             if (oPropValue is string)
                             {
@@ -1122,7 +1118,7 @@ namespace Alnotor.PocketSetup
                     LoadServerEnvironment();
                 else
                 {
-                    LoadCurrentEnvironment(Path.Combine((chooseConfigComboBox.SelectedItem as ConfigItem).FullDirPath, "Alnotor.Warehouse.Environment.xml"));
+                    LoadCurrentEnvironment(Path.Combine(item.FullDirPath, "Alnotor.Warehouse.Environment.xml"));
                     CheckSetupAvaibility();
                 }
             }

@@ -187,7 +187,7 @@ namespace Alnotor.PocketSetup {
                         if (!device.DeviceFileExists(presetRemote))
                             throw new ApplicationException("Не удалось скопировать информацию о выбранном пресете на терминал!");
 
-                    } catch (Exception eeee) {
+                    } catch (Exception) {
                         MessageBox.Show(String.Format("Не удалось скопировать информацию о выбранном пресете на терминал из {0} в {1}!", presetFile, presetRemote), this.Text, MessageBoxButtons.OK, MessageBoxIcon.Stop);
                         return;
                     }
@@ -566,10 +566,6 @@ namespace Alnotor.PocketSetup {
 
                     File000 conf = new File000(dot000[0]);
 
-                    foreach (CabCELink link in conf.Links) {
-                        string n1 = link.ToString();
-                    }
-
                     foreach (CabCEString str in conf.Strings) {
                         string val = str.Data;
                         if (!String.IsNullOrEmpty(val)) {
@@ -580,8 +576,8 @@ namespace Alnotor.PocketSetup {
                     }
 
                     // Each registry key is rebuilt into a new dictionary. Only non-empty string
-                    // values are rewritten; other values are carried over unchanged. The computed
-                    // newName is never used, so value names keep strFrom.
+                    // values are rewritten; other values are carried over unchanged. Value names
+                    // are not rewritten, so they keep strFrom.
                     foreach (CabCERegKey key in conf.Keys) {
                         Dictionary<string, object> data = new Dictionary<string, object>();
                         foreach (KeyValuePair<string, object> kvp in key.Data) {
@@ -591,7 +587,6 @@ namespace Alnotor.PocketSetup {
                                 value = (string)kvp.Value;
                             }
 
-                            string newName = name.Replace(strFrom, strTo);
                             if (!String.IsNullOrEmpty(value)) {
                                 string newValue = value.Replace(strFrom, strTo);
                                 data.Add(name, newValue);
@@ -859,7 +854,6 @@ namespace Alnotor.PocketSetup {
                     stream.Close();
 
 
-                    string diskTempFolder = Path.GetTempFileName();
                     using (FileStream fsdst = new FileStream(tempPath, FileMode.Create)) {
                         fsdst.Write(Buffer, 0, Buffer.Length);
                         fsdst.Close();

@@ -334,14 +334,12 @@ namespace Alnotor.PocketSetup
                 config.AppSettings["askAboutAutorun"] = askAboutAutorun;
 
             //записываем изменения в файл
-            foreach (ConfigurationFile.ConfigurationSettingsSection newSection in differentSections)
+            foreach (ConfigurationFile.ConfigurationSettingsSection section in differentSections)
             {
-                ConfigurationFile.ConfigurationSettingsSection section = newSection;
                 config.Join(section);
             }
-            foreach (ConfigurationFile.ConfigurationSettingsSection newSection in differentDeviceSections)
+            foreach (ConfigurationFile.ConfigurationSettingsSection section in differentDeviceSections)
             {
-                ConfigurationFile.ConfigurationSettingsSection section = newSection;
                 config.Join(section);
             }
             config.SaveDocument();
@@ -428,18 +426,16 @@ namespace Alnotor.PocketSetup
             if (forDevice)
             {
                 this.differentDeviceSections.Clear();           
-                foreach (ConfigurationFile.ConfigurationSettingsSection newSection in this.config.Sections)
+                foreach (ConfigurationFile.ConfigurationSettingsSection section in this.config.Sections)
                 {
-                    ConfigurationFile.ConfigurationSettingsSection section = newSection;
                     if (section == config.AppSettings) continue;
                     this.differentDeviceSections.Add(section);
                 }
             }
             else
             {
-                foreach (ConfigurationFile.ConfigurationSettingsSection newSection in this.config.Sections)
+                foreach (ConfigurationFile.ConfigurationSettingsSection section in this.config.Sections)
                 { 
-                    ConfigurationFile.ConfigurationSettingsSection section = newSection;
                     if (section == config.AppSettings) continue;
                     this.differentSections.Add(section);
                 }
@@ -557,7 +553,7 @@ namespace Alnotor.PocketSetup
             else this.modPathButton.Checked = true;
             if (this.config.AppSettings["osVersion"] != "")
             {
-                string osVersion = this.config.AppSettings["osVersion"].ToString();
+                string osVersion = this.config.AppSettings["osVersion"];
                 if (osVersion == "")
                     this.versionBox.SelectedIndex = 0;
                 else if (String.Compare(osVersion, "ce", true) == 0 || String.Compare(osVersion, "wince", true) == 0)
